@@ -32,6 +32,12 @@ namespace PrivaRia
 		[DispId(3)]
 		void RequestMarketMakerName([MarshalAs(UnmanagedType.BStr)] string bsMMID);
 	}
+	[ComImport]
+	[Guid("AD6B8175-98BF-4230-89EB-EA880674829F")]
+	[CoClass(typeof(Level2LookupClass))]
+	public interface Level2Lookup : ILevel2Lookup, _ILevel2LookupEvents_Event
+	{
+	}
 	/// <summary>
 	/// Creating this class creates the COM component by its CLSID; ComSourceInterfaces names the
 	/// event interface so its events are exposed as .NET events.
@@ -58,5 +64,17 @@ namespace PrivaRia
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(3)]
 		public virtual extern void RequestMarketMakerName([MarshalAs(UnmanagedType.BStr)] string bsMMID);
+
+		public virtual extern event _ILevel2LookupEvents_ReceiveQuoteEventHandler ReceiveQuote;
+
+		public virtual extern event _ILevel2LookupEvents_ReceiveMarketMakerNameEventHandler ReceiveMarketMakerName;
+
+		public virtual extern event _ILevel2LookupEvents_ConnectionLostEventHandler ConnectionLost;
+
+		public virtual extern event _ILevel2LookupEvents_ReceiveSymbolNotFoundEventHandler ReceiveSymbolNotFound;
+
+		public virtual extern event _ILevel2LookupEvents_MarketStatusEventHandler MarketStatus;
+
+		public virtual extern event _ILevel2LookupEvents_ReceiveTimeStampEventHandler ReceiveTimeStamp;
 	}
 }

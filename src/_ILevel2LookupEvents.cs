@@ -48,6 +48,22 @@ namespace PrivaRia
 		[DispId(6)]
 		void ReceiveTimeStamp(DateTime timestamp);
 	}
+	[ComVisible(false)]
+	[ComEventInterface(typeof(_ILevel2LookupEvents), typeof(_ILevel2LookupEvents_EventProvider))]
+	public interface _ILevel2LookupEvents_Event
+	{
+		event _ILevel2LookupEvents_ReceiveQuoteEventHandler ReceiveQuote;
+
+		event _ILevel2LookupEvents_ReceiveMarketMakerNameEventHandler ReceiveMarketMakerName;
+
+		event _ILevel2LookupEvents_ConnectionLostEventHandler ConnectionLost;
+
+		event _ILevel2LookupEvents_ReceiveSymbolNotFoundEventHandler ReceiveSymbolNotFound;
+
+		event _ILevel2LookupEvents_MarketStatusEventHandler MarketStatus;
+
+		event _ILevel2LookupEvents_ReceiveTimeStampEventHandler ReceiveTimeStamp;
+	}
 	/// <summary>
 	/// Delegates are not COM-visible; they are .NET-side handler types only, wrapped by the sink
 	/// helper that COM actually calls.

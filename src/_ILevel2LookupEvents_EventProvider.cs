@@ -427,6 +427,37 @@ namespace PrivaRia
 		}
 
 		/// <summary>
+		/// Unadvises every sink still listed and releases the connection point; being finalizer
+		/// logic, it lets no exception out.
+		/// </summary>
+		public void Finalize()
+		{
+			Monitor.Enter(this);
+			try
+			{
+				if (m_ConnectionPoint != null)
+				{
+					int count = m_aEventSinkHelpers.Count;
+					int index = 0;
+					while (index < count)
+					{
+						_ILevel2LookupEvents_SinkHelper sinkHelper = (_ILevel2LookupEvents_SinkHelper)m_aEventSinkHelpers[index];
+						m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+						index++;
+					}
+					Marshal.ReleaseComObject(m_ConnectionPoint);
+				}
+			}
+			catch (Exception)
+			{
+			}
+			finally
+			{
+				Monitor.Exit(this);
+			}
+		}
+
+		/// <summary>
 		/// Runs the finalizer logic now and suppresses the later finalizer call so cleanup happens
 		/// once.
 		/// </summary>
