@@ -1,11 +1,8 @@
 namespace PrivaRia
 {
-	using Microsoft.CSharp;
 	using System;
-	using System.CodeDom.Compiler;
 	using System.Runtime.CompilerServices;
 	using System.Runtime.InteropServices;
-	using System.Runtime.InteropServices.ComTypes;
 
 	/// <summary>
 	/// Dual interface: methods can be called through the vtable or by DispId via IDispatch, so the

@@ -1,11 +1,8 @@
 namespace PrivaRia
 {
-	using Microsoft.CSharp;
 	using System;
-	using System.CodeDom.Compiler;
 	using System.Runtime.CompilerServices;
 	using System.Runtime.InteropServices;
-	using System.Runtime.InteropServices.ComTypes;
 
 	/// <summary>
 	/// The source raises these through IDispatch::Invoke by DispId, so the DispIds, argument order

@@ -1,10 +1,7 @@
 namespace PrivaRia
 {
-	using Microsoft.CSharp;
 	using System;
-	using System.CodeDom.Compiler;
 	using System.Collections;
-	using System.Runtime.CompilerServices;
 	using System.Runtime.InteropServices;
 	using System.Runtime.InteropServices.ComTypes;
 	using System.Threading;

@@ -1,11 +1,8 @@
 namespace PrivaRia
 {
-	using Microsoft.CSharp;
 	using System;
-	using System.CodeDom.Compiler;
 	using System.Runtime.CompilerServices;
 	using System.Runtime.InteropServices;
-	using System.Runtime.InteropServices.ComTypes;
 
 	/// <summary>
 	/// Each instance is registered with the connection point as its own sink and carries exactly
