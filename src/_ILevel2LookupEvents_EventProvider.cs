@@ -19,7 +19,6 @@ namespace PrivaRia
 		/// </summary>
 		private void Init()
 		{
-			IConnectionPoint connectionPoint = null;
 			Guid guid = new Guid(new byte[16]
 			{
 				107,
@@ -39,8 +38,7 @@ namespace PrivaRia
 				33,
 				199
 			});
-			m_ConnectionPointContainer.FindConnectionPoint(ref guid, out connectionPoint);
-			m_ConnectionPoint = connectionPoint;
+			m_ConnectionPointContainer.FindConnectionPoint(ref guid, out m_ConnectionPoint);
 			// A fresh list replaces any earlier one, which the last removal set to null.
 			m_aEventSinkHelpers = new ArrayList();
 		}
@@ -61,11 +59,9 @@ namespace PrivaRia
 						Init();
 					}
 					_ILevel2LookupEvents_SinkHelper sinkHelper = new _ILevel2LookupEvents_SinkHelper();
-					int cookie = 0;
 					// Advise comes before the delegate is set and the list is updated; if Advise
 					// throws, nothing is added and the lock is still released by finally.
-					m_ConnectionPoint.Advise(sinkHelper, out cookie);
-					sinkHelper.m_dwCookie = cookie;
+					m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
 					sinkHelper.m_ReceiveQuoteDelegate = value;
 					m_aEventSinkHelpers.Add(sinkHelper);
 				}
@@ -130,9 +126,7 @@ namespace PrivaRia
 						Init();
 					}
 					_ILevel2LookupEvents_SinkHelper sinkHelper = new _ILevel2LookupEvents_SinkHelper();
-					int cookie = 0;
-					m_ConnectionPoint.Advise(sinkHelper, out cookie);
-					sinkHelper.m_dwCookie = cookie;
+					m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
 					sinkHelper.m_ReceiveMarketMakerNameDelegate = value;
 					m_aEventSinkHelpers.Add(sinkHelper);
 				}
@@ -189,9 +183,7 @@ namespace PrivaRia
 						Init();
 					}
 					_ILevel2LookupEvents_SinkHelper sinkHelper = new _ILevel2LookupEvents_SinkHelper();
-					int cookie = 0;
-					m_ConnectionPoint.Advise(sinkHelper, out cookie);
-					sinkHelper.m_dwCookie = cookie;
+					m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
 					sinkHelper.m_ConnectionLostDelegate = value;
 					m_aEventSinkHelpers.Add(sinkHelper);
 				}
@@ -248,9 +240,7 @@ namespace PrivaRia
 						Init();
 					}
 					_ILevel2LookupEvents_SinkHelper sinkHelper = new _ILevel2LookupEvents_SinkHelper();
-					int cookie = 0;
-					m_ConnectionPoint.Advise(sinkHelper, out cookie);
-					sinkHelper.m_dwCookie = cookie;
+					m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
 					sinkHelper.m_ReceiveSymbolNotFoundDelegate = value;
 					m_aEventSinkHelpers.Add(sinkHelper);
 				}
@@ -307,9 +297,7 @@ namespace PrivaRia
 						Init();
 					}
 					_ILevel2LookupEvents_SinkHelper sinkHelper = new _ILevel2LookupEvents_SinkHelper();
-					int cookie = 0;
-					m_ConnectionPoint.Advise(sinkHelper, out cookie);
-					sinkHelper.m_dwCookie = cookie;
+					m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
 					sinkHelper.m_MarketStatusDelegate = value;
 					m_aEventSinkHelpers.Add(sinkHelper);
 				}
@@ -366,9 +354,7 @@ namespace PrivaRia
 						Init();
 					}
 					_ILevel2LookupEvents_SinkHelper sinkHelper = new _ILevel2LookupEvents_SinkHelper();
-					int cookie = 0;
-					m_ConnectionPoint.Advise(sinkHelper, out cookie);
-					sinkHelper.m_dwCookie = cookie;
+					m_ConnectionPoint.Advise(sinkHelper, out sinkHelper.m_dwCookie);
 					sinkHelper.m_ReceiveTimeStampDelegate = value;
 					m_aEventSinkHelpers.Add(sinkHelper);
 				}
@@ -418,7 +404,6 @@ namespace PrivaRia
 		/// connection point is looked up only when the first handler is added.
 		/// </summary>
 		public _ILevel2LookupEvents_EventProvider(object container)
-			: base()
 		{
 			m_ConnectionPointContainer = (IConnectionPointContainer)container;
 		}

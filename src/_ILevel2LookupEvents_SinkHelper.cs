@@ -85,7 +85,7 @@ namespace PrivaRia
 		/// All delegates start null so a sink advised for one event silently ignores the other
 		/// five.
 		/// </summary>
-		internal _ILevel2LookupEvents_SinkHelper() : base()
+		internal _ILevel2LookupEvents_SinkHelper()
 		{
 			m_dwCookie = 0;
 			m_ReceiveQuoteDelegate = null;
