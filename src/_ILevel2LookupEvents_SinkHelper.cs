@@ -32,7 +32,6 @@ namespace PrivaRia
 			if (m_ReceiveQuoteDelegate != null)
 			{
 				m_ReceiveQuoteDelegate(symbol, mmid, ask, ask_size, bid, bid_size, date, reason, condition_code, source_id);
-				return;
 			}
 		}
 
@@ -41,7 +40,6 @@ namespace PrivaRia
 			if (m_ReceiveMarketMakerNameDelegate != null)
 			{
 				m_ReceiveMarketMakerNameDelegate(mmid, name);
-				return;
 			}
 		}
 
@@ -50,7 +48,6 @@ namespace PrivaRia
 			if (m_ConnectionLostDelegate != null)
 			{
 				m_ConnectionLostDelegate(reason, txtReason);
-				return;
 			}
 		}
 
@@ -59,7 +56,6 @@ namespace PrivaRia
 			if (m_ReceiveSymbolNotFoundDelegate != null)
 			{
 				m_ReceiveSymbolNotFoundDelegate(symbol);
-				return;
 			}
 		}
 
@@ -68,7 +64,6 @@ namespace PrivaRia
 			if (m_MarketStatusDelegate != null)
 			{
 				m_MarketStatusDelegate(closed);
-				return;
 			}
 		}
 
@@ -77,7 +72,6 @@ namespace PrivaRia
 			if (m_ReceiveTimeStampDelegate != null)
 			{
 				m_ReceiveTimeStampDelegate(timestamp);
-				return;
 			}
 		}
 
